@@ -216,14 +216,14 @@ public class CsAdsDownloadMgr : MonoBehaviour
                     E_OneDownloadStatus eStatus = CheckOneDownloadComplete(tDown); 
                     if (eStatus == E_OneDownloadStatus.Finish && FDoOnCompleteDown != null) 
                     { 
-                        if (!FDoOnCompleteDown(tDown)) 
+                        if (FDoOnCompleteDown(tDown) == E_AdsAfterLoadDo.UnloadTrue) 
                         { 
-                            // false 代表回呼函數沒有使用資料 故全部清除 
+                            // UnloadTrue 代表回呼函數沒有使用資料 故全部清除 
                             tDown.assetBundle.Unload(true); 
                         } 
                         else 
                         { 
-                            // true 代表回呼函數已使用讀取到的資料 故保留已載入的物件 
+                            // UnloadFalse 代表回呼函數已使用讀取到的資料 故保留已載入的物件 
                             tDown.assetBundle.Unload(false); 
                         }
                     } 
@@ -238,6 +238,8 @@ public class CsAdsDownloadMgr : MonoBehaviour
                 catch (Exception ex) 
                 { 
                     gGALNOLORAdSystem.LogAdError("UpdateAllDownloadingStatus() ", ex); 
+                    DownloadingList.RemoveAt(i); 
+                    LoadingNameList.RemoveAt(i); 
                 } 
             } 
         } 

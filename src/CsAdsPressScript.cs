@@ -209,7 +209,7 @@ public class CsAdsPressScript : MonoBehaviour
                 MyCamera.transform.position.z 
                 ); 
 
-            if (ShowPlaceType == E_AdsPlaceType.Down) 
+            if (ShowPlaceType == E_AdsPlaceType.Bottom) 
             {
                 gameObject.transform.localPosition = new Vector3 
                     ( 
@@ -281,6 +281,7 @@ public class CsAdsPressScript : MonoBehaviour
     void Update() 
     { 
         DetectTouched(); 
+        UpdateCheckAsceptChange(); 
     } 
 
     //-------------------- 
