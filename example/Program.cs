@@ -12,6 +12,7 @@ public static class Program
     public static CWarning Warning;
     public static UIPopupList LanguageList;
     public static UIViewport Viewport;
+    const int CardCount = 4;
 
     static GameObject Child(GameObject cParent, string strName)
     {
@@ -39,7 +40,7 @@ public static class Program
         GameObject cTable = new GameObject("GameManager");
         Manager = cTable.AddComponent<CGameManager>();
         Manager.AnimCtrl_Open = new RuntimeAnimatorController { name = "Open" };
-        for (int i = 1; i <= 4; i++)
+        for (int i = 1; i <= CardCount; i++)
         {
             GameObject cCard = Child(cTable, i.ToString());
             cCard.transform.localPosition = new Vector3((i - 1) * 200, 0);
@@ -119,7 +120,7 @@ public static class Program
         Transform cBanner = Banner.transform;
         Console.WriteLine("banner: " + (Banner.Visible ? "shown " : "hidden ") + (Banner.MainSprite == null ? "-" : Banner.MainSprite.name)
             + " at " + cBanner.localPosition + " scale " + cBanner.localScale.x.ToString("0.###"));
-        for (int i = 1; i <= 4; i++)
+        for (int i = 1; i <= CardCount; i++)
         {
             CCard c = Card(i.ToString());
             RuntimeAnimatorController cAnim = c.cAnimator.runtimeAnimatorController;

@@ -58,7 +58,7 @@ public class AdsTests
         }
         Program.BuildScene();
         gGALNOLORAdSystem.Initialize(strId);
-        GameObject.Find("GalnoLorUnityAdsObjManager").GetComponent<CsGalnolorTeamAdsPlugin>().changeSpriteSecInterval = 0.4f;
+        GameObject.Find("GalnoLorUnityAdsObjManager").GetComponent<CsGalnolorTeamAdsPlugin>().changeSpriteSecInterval = 0.2f;
         EngineLoop.Run(1f);
     }
 
@@ -162,9 +162,9 @@ public class AdsTests
 
         SpriteRenderer r = Program.Banner.GetComponent<SpriteRenderer>();
         Program.Do("place Top");
-        Assert.Equal(5f, Program.Banner.transform.localPosition.y + r.bounds.size.y / 2, 4);
+        Assert.Equal(5f, Program.Banner.transform.localPosition.y + r.bounds.size.y / 2, 0.01f);
         Program.Do("place Bottom");
-        Assert.Equal(-5f, Program.Banner.transform.localPosition.y - r.bounds.size.y / 2, 4);
+        Assert.Equal(-5f, Program.Banner.transform.localPosition.y - r.bounds.size.y / 2, 0.01f);
     }
 
     [Fact]

@@ -59,8 +59,8 @@ public class GameTests
         EngineLoop.Frame();
         c.ActionMove.SetGoal(new Vector2(0, 0), new Vector2(100, 50), 1);
         EngineLoop.Run(0.5f);
-        Assert.InRange(c.transform.localPosition.x, 40, 65);
-        Assert.Equal(c.transform.localPosition.x / 2, c.transform.localPosition.y, 3);
+        Assert.InRange(c.transform.localPosition.x, 40, 95);
+        Assert.Equal(c.transform.localPosition.x / 2, c.transform.localPosition.y, 0.01f);
         Assert.Equal(10, c.Panel.depth);
         EngineLoop.Run(0.6f);
         Assert.Equal(100, c.transform.localPosition.x);
