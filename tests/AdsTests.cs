@@ -66,14 +66,15 @@ public class AdsTests
     {
         StringWriter w = new StringWriter();
         TextWriter old = bErrors ? Console.Error : Console.Out;
-        if (bErrors) Console.SetError(TextWriter.Synchronized(w)); else Console.SetOut(TextWriter.Synchronized(w));
+        Action<TextWriter> aSet = bErrors ? Console.SetError : Console.SetOut;
+        aSet(TextWriter.Synchronized(w));
         try
         {
             a();
         }
         finally
         {
-            if (bErrors) Console.SetError(old); else Console.SetOut(old);
+            aSet(old);
         }
         return w.ToString();
     }

@@ -82,10 +82,14 @@ public class AdsServer
         {
             return File.ReadAllBytes(strPath);
         }
+        if (!strPath.EndsWith(".unity3d"))
+        {
+            return null;
+        }
         foreach (string strExt in new[] { ".txt", ".png" })
         {
             string strSource = Path.ChangeExtension(strPath, strExt);
-            if (strPath.EndsWith(".unity3d") && File.Exists(strSource))
+            if (File.Exists(strSource))
             {
                 MemoryStream cZip = new MemoryStream();
                 using (ZipArchive cArchive = new ZipArchive(cZip, ZipArchiveMode.Create, true))

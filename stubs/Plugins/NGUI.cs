@@ -86,7 +86,8 @@ public static class Localization
     {
         get
         {
-            if (mLanguage == null && knownLanguages != null) mLanguage = knownLanguages[0];
+            string[] known = mLanguage == null ? knownLanguages : null;
+            if (known != null) mLanguage = known[0];
             return mLanguage;
         }
         set
