@@ -240,6 +240,7 @@ public class CsAdsDownloadMgr : MonoBehaviour
                     gGALNOLORAdSystem.LogAdError("UpdateAllDownloadingStatus() ", ex); 
                     DownloadingList.RemoveAt(i); 
                     LoadingNameList.RemoveAt(i); 
+                    tDown.Dispose(); 
                 } 
             } 
         } 

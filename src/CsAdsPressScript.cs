@@ -244,7 +244,7 @@ public class CsAdsPressScript : MonoBehaviour
                 m_v3Pos = MyCamera.ScreenToWorldPoint(Input.mousePosition); 
                 m_eDetType = E_DetectType.MouseUp; 
             } 
-            if (Input.touchCount > 0) 
+            if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) 
             { 
                 m_v3Pos = MyCamera.ScreenToWorldPoint(Input.GetTouch(0).position); 
                 m_eDetType = E_DetectType.Touched; 

@@ -785,6 +785,10 @@ public class CsGalnolorTeamAdsPlugin : MonoBehaviour
     {
         // Shown only when the control file enabled this game and the game side has not hidden it
         // with ShowFlag.
+        if (null == MainShowScript)
+        {
+            return;
+        }
         MainShowScript.Visible = (false == IsNowDisabled) && ShowFlag;
     }
 

@@ -49,7 +49,7 @@ public class AdsTests
 
     // The game's start: its scene, then Initialize with a short picture interval, as set in the
     // inspector, and a second of frames.
-    static void Init(string strRoot, string strId = Id)
+    static void Init(string strRoot, string strId = Id, bool bAdsCamera = true)
     {
         Server.Root = strRoot;
         lock (Server.Requests)
@@ -57,6 +57,7 @@ public class AdsTests
             Server.Requests.Clear();
         }
         Program.BuildScene();
+        GameObject.Find("AdsCamera").SetActive(bAdsCamera);
         gGALNOLORAdSystem.Initialize(strId);
         GameObject.Find("GalnoLorUnityAdsObjManager").GetComponent<CsGalnolorTeamAdsPlugin>().changeSpriteSecInterval = 0.2f;
         EngineLoop.Run(1f);
@@ -150,6 +151,19 @@ public class AdsTests
         Input.Press(new Vector2(400, 60), false);
         EngineLoop.Frame();
         Assert.Equal(2, Application.openedURLs.Count);
+
+        // A finger held on the banner past the cooldown is still the same tap.
+        gGALNOLORAdSystem.gNextCanOpenUrlTime = DateTime.Now;
+        Input.Press(new Vector2(400, 60), true, TouchPhase.Stationary);
+        EngineLoop.Frame();
+        Assert.Equal(2, Application.openedURLs.Count);
+    }
+
+    [Fact]
+    public void WithoutAnAdsCameraTheControlFileIsStillApplied()
+    {
+        Init(Root(Cdn + "AdsBundleIDsCtrl.txt", SampleText("AdsBundleIDsCtrl")), Id, false);
+        Assert.Contains("http://" + Cdn + "AdSpriteMenu_" + Id + ".unity3d 404 Not Found", Requests());
     }
 
     [Fact]

@@ -59,9 +59,17 @@ namespace UnityEngine
         }
     }
 
+    // The phases the host sets.
+    public enum TouchPhase
+    {
+        Began,
+        Stationary,
+    }
+
     public struct Touch
     {
         public Vector2 position;
+        public TouchPhase phase;
     }
 
     public static class Input
@@ -83,13 +91,13 @@ namespace UnityEngine
             return s_tTouches[index];
         }
 
-        // The host's side: a touch, or a release of the left button, at this screen point for the
-        // next frame only.
-        public static void Press(Vector2 position, bool bTouch)
+        // The host's side: a touch (new, or held from earlier frames), or a release of the left
+        // button, at this screen point for the next frame only.
+        public static void Press(Vector2 position, bool bTouch, TouchPhase phase = TouchPhase.Began)
         {
             if (bTouch)
             {
-                s_tTouches = new Touch[] { new Touch { position = position } };
+                s_tTouches = new Touch[] { new Touch { position = position, phase = phase } };
             }
             else
             {
