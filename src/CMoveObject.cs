@@ -41,15 +41,15 @@ public class CMoveObject : MonoBehaviour {
 
 			// Snaps to the goal once time is up so the last frame never overshoots or falls short.
 			transform.localPosition = 
-				new Vector3((float)(m_GoalPos.x) ,(float)(m_GoalPos.y));
+				new Vector3(m_GoalPos.x ,m_GoalPos.y);
 			m_bStart = false ;
 			return ; 
 		} 
 
 		// Position is start plus per-second speed times elapsed seconds; e.g. start x 0, goal x
 		// 100 over 2 s gives 50 per second, so x is 50 after 1 s.
-		transform.localPosition = new Vector3((float)(m_StartPos.x+(float)(m_MoveDistX* (Time.time - m_MoveOldTime))),
-		                                      (float)(m_StartPos.y+(float)(m_MoveDistY* (Time.time - m_MoveOldTime))));
+		transform.localPosition = new Vector3(m_StartPos.x+(float)(m_MoveDistX* (Time.time - m_MoveOldTime)),
+		                                      m_StartPos.y+(float)(m_MoveDistY* (Time.time - m_MoveOldTime)));
 	}//void Update () 
 
 	// 시작 지점, 종료 지점, 시간
@@ -63,8 +63,8 @@ public class CMoveObject : MonoBehaviour {
 		
 		// Speed is distance per second; a total time of zero makes it infinite or NaN, though the
 		// first Update still snaps to the goal.
-		m_MoveDistX = (double)((m_GoalPos.x - m_StartPos.x) / m_MoveTotalTime);
-		m_MoveDistY = (double)((m_GoalPos.y - m_StartPos.y) / m_MoveTotalTime);
+		m_MoveDistX = (m_GoalPos.x - m_StartPos.x) / m_MoveTotalTime;
+		m_MoveDistY = (m_GoalPos.y - m_StartPos.y) / m_MoveTotalTime;
 		// Time.time at the call is the zero point for elapsed time, so calling again restarts from
 		// the new start.
 		m_MoveOldTime = Time.time ;

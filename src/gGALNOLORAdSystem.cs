@@ -164,7 +164,7 @@ public static class gGALNOLORAdSystem
                 GameObject.DontDestroyOnLoad(cNewObj);
 
                 // 專案私有實作檢查。
-                m_cAdsPluginMain = cNewObj.GetComponent<CsGalnolorTeamAdsPlugin>() as CsGalnolorTeamAdsPlugin;
+                m_cAdsPluginMain = cNewObj.GetComponent<CsGalnolorTeamAdsPlugin>();
                 if (null == m_cAdsPluginMain)
                 {
                     m_cAdsPluginMain = cNewObj.AddComponent<CsGalnolorTeamAdsPlugin>();
