@@ -34,7 +34,7 @@ public class CsGalnolorTeamAdsPlugin : MonoBehaviour
             if (null == m_cShowScript)
             {
                 // Looked up by name on each access until the camera exists, then cached.
-                var cRes = GameObject.Find("AdsCamera");
+                var cRes = GameObject.Find(gGALNOLORAdSystem.C_AdMainCamObjName);
                 if (cRes != null)
                 {
                     m_cShowScript = cRes.GetComponentInChildren<CsAdsPressScript>();
@@ -744,12 +744,7 @@ public class CsGalnolorTeamAdsPlugin : MonoBehaviour
                 return string.Empty;
             }
 
-            string strResult = string.Empty;
-            var rTempInfo = NameToLinkUrlMap[strPicName];
-
-            strResult = rTempInfo.Link_Android;
-            
-            return strResult;
+            return NameToLinkUrlMap[strPicName].Link_Android;
         }
         catch (System.Exception ex)
         {
