@@ -57,7 +57,7 @@ public class AdsTests
             Server.Requests.Clear();
         }
         Program.BuildScene();
-        GameObject.Find("AdsCamera").SetActive(bAdsCamera);
+        GameObject.Find(gGALNOLORAdSystem.C_AdMainCamObjName).SetActive(bAdsCamera);
         gGALNOLORAdSystem.Initialize(strId);
         GameObject.Find("GalnoLorUnityAdsObjManager").GetComponent<CsGalnolorTeamAdsPlugin>().changeSpriteSecInterval = 0.2f;
         EngineLoop.Run(1f);
